@@ -58,6 +58,9 @@ public class Controles : MonoBehaviour
         puntuacionEnPartida = 0;
         //Crear primer suelo
         CrearPrimerSuelo();
+        //Volver a aplicar los colores elegidos
+        Colores.colores.CambiarColorPrimario();
+        Colores.colores.CambiarColorSecundario();
         //Se desactiva el script de los controles al principio de todo
         gameObject.GetComponent<Controles>().enabled = false;
         Intersticial.interticialInstance.RequestInterstitialAds();

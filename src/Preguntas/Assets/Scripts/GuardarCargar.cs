@@ -17,6 +17,10 @@ public class GuardarCargar : MonoBehaviour
             Destroy(gameObject);
         }
         rutaArchivo = Application.persistentDataPath + "/datosGuardados.dat";
+        if(guardarCargar == this)//Al ser la instancia, carga la partida guardada
+        {
+            Cargar();
+        }
     }
 
     // Start is called before the first frame update
