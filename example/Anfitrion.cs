@@ -82,7 +82,7 @@ public static class Anfitrion
         Texto(bolas, "pricePoints");
         var candadoBola = Hijo(bolas, "Candado");
         Hijo(candadoBola, "ImagenCandado", false).AddComponent<Image>();
-        Boton(candadoBola, "ComprarBola", () => { }, false);
+        Hijo(candadoBola, "ComprarBola", false).AddComponent<Button>();
 
         var colores = panelColores.AddComponent<Colores>();
         for (int i = 0; i < colores.botonesColores.Length; i++)
