@@ -54,6 +54,7 @@ public class Controles : MonoBehaviour
         medioPantalla = Screen.width / 2; //Solo funciona si el juego esta bien alineado con la camara
         Bola = gameObject;
         Escenario = GameObject.Find("Escenario");
+        finalRotation = Escenario.transform.rotation;
         controller = GetComponent<CharacterController>();
         puntuacionEnPartida = 0;
         //Crear primer suelo
@@ -284,6 +285,8 @@ public class Controles : MonoBehaviour
 
     private void GameOver()
     {
+        //Se desactivan los controles para que la partida no se cuente otra vez antes de cargar la escena
+        enabled = false;
         DatosDelJuego.Points += puntuacionEnPartida;
         GuardarCargar.guardarCargar.Guardar();
 
