@@ -189,7 +189,6 @@ public class Controles : MonoBehaviour
         {
             int[] posiciones = new int[] { -3, 3 };
             int pos = posiciones[Random.Range(0, 2)];
-            Vector3 vectorSuelo = new Vector3(pos, 0, sueloActual.transform.position.z + 15.0f);
             GameObject prefab = Instantiate(sueloPrefab);
             prefab.transform.SetParent(Escenario.transform);
             prefab.transform.localPosition = new Vector3(pos, 0, sueloActual.transform.localPosition.z + 14f);
@@ -203,7 +202,6 @@ public class Controles : MonoBehaviour
         {
             int[] posiciones = new int[] { -3, 3 };
             int pos = posiciones[Random.Range(0, 2)];
-            Vector3 vectorSuelo = new Vector3(0, pos, sueloActual.transform.position.z + 15.0f);
             GameObject prefab = Instantiate(sueloPrefab);
             prefab.transform.SetParent(Escenario.transform);
             prefab.transform.localPosition = new Vector3(0, pos, sueloActual.transform.localPosition.z + 14f);
