@@ -88,8 +88,7 @@ public class Colores : MonoBehaviour
             primaryButton.GetComponent<Outline>().enabled = false;
             primaryButton = EventSystem.current.currentSelectedGameObject;
             primaryButton.GetComponent<Outline>().enabled = true;
-            Color c = primaryButton.GetComponent<Image>().color;
-            DatosDelJuego.colorPrimario = c;
+            DatosDelJuego.colorPrimario = primaryButton.GetComponent<Image>().color;
 
             CambiarColorPrimario();
             //Para que aparezca el candado si no se habia comprado con anterioridad, y desaparezca si se ha comprado
@@ -115,8 +114,7 @@ public class Colores : MonoBehaviour
             secondaryButton.GetComponent<Outline>().enabled = false;
             secondaryButton = EventSystem.current.currentSelectedGameObject;
             secondaryButton.GetComponent<Outline>().enabled = true;
-            Color c = secondaryButton.GetComponent<Image>().color;
-            DatosDelJuego.colorSecundario = c;
+            DatosDelJuego.colorSecundario = secondaryButton.GetComponent<Image>().color;
 
             CambiarColorSecundario();
             //Para que aparezca el candado si no se habia comprado con anterioridad, y desaparezca si se ha comprado
