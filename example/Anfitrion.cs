@@ -1,6 +1,6 @@
-// The host: it plays Unity's part, and no more. It builds the scene "Game" and the prefabs as
-// ../shared/escena.md gives them (in place of Unity's scene file and assets), runs the frames, and turns
-// clicks, keys and touches into input. It grants no Points, Gold or colour.
+// The host: it plays Unity's part, and no more. It builds the scene "Game" and the prefabs that the scripts
+// look up (in place of Unity's scene file and assets), runs the frames, and turns clicks, keys and touches
+// into input. It grants no Points, Gold or colour.
 using System;
 using System.Linq;
 using UnityEngine;

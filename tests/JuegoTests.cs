@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The game's jobs (../shared/jobs.md) through the scene of example/, as the host runs it.
+// The game's jobs through the scene of example/, as the host runs it.
 public class JuegoTests : IDisposable
 {
     readonly string carpeta = Directory.CreateTempSubdirectory().FullName;
